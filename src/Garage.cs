@@ -1,0 +1,111 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// A parking zone that can check the car, the trailer or both. Each check writes its own parked
+/// flag every frame.
+/// </summary>
+[Serializable]
+public class Garage : MonoBehaviour
+{
+	public bool parkCar;
+	public bool parkTrailer;
+	private game gameScript;
+
+	public virtual void Start()
+	{
+		this.gameScript = GameObject.FindGameObjectWithTag("game").GetComponent<game>();
+		// parkCar takes priority, so a garage set for both checks only the car.
+		if (this.parkCar)
+		{
+			this.parkTrailer = false;
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (this.parkCar)
+		{
+			var counter = 0;
+			Bounds carbounds = default(Bounds);
+			var speed = 0f;
+			var carBase = GameObject.FindGameObjectWithTag("car");
+			if (carBase)
+			{
+				carbounds = this.gameObject.collider.bounds;
+				GameObject[] carSensors = GameObject.FindGameObjectsWithTag("carsensor");
+				var i = 0;
+				GameObject[] sensorList = carSensors;
+				var length = sensorList.Length;
+				while (i < length)
+				{
+					if (carbounds.Contains(sensorList[i].transform.position))
+					{
+						counter++;
+						Debug.Log(counter);
+					}
+					i++;
+				}
+				// At least four car sensors must lie inside the bounds, and the speed must be
+				// under 0.5 km/h, for the car to count as parked.
+				if (counter >= 4)
+				{
+					speed = carBase.rigidbody.velocity.magnitude * 3.6f;
+					if (speed < 0.5f)
+					{
+						this.gameScript.carParked = true;
+					}
+					else
+					{
+						this.gameScript.carParked = false;
+					}
+				}
+				else
+				{
+					this.gameScript.carParked = false;
+				}
+			}
+		}
+		// The trailer counts as parked only with five of its sensors inside and its speed under
+		// 0.5 km/h.
+		if (this.parkTrailer)
+		{
+			var count1 = 0;
+			Bounds trailerbounds = default(Bounds);
+			var speed = 0f;
+			var trailer = GameObject.FindGameObjectWithTag("trailer");
+			if (trailer)
+			{
+				trailerbounds = this.gameObject.collider.bounds;
+				GameObject[] sensors = GameObject.FindGameObjectsWithTag("sensor");
+				var i = 0;
+				GameObject[] sensorList = sensors;
+				var length = sensorList.Length;
+				while (i < length)
+				{
+					if (trailerbounds.Contains(sensorList[i].transform.position))
+					{
+						count1++;
+					}
+					i++;
+				}
+				if (count1 >= 5)
+				{
+					speed = trailer.rigidbody.velocity.magnitude * 3.6f;
+					if (speed < 0.5f)
+					{
+						this.gameScript.trailerParked = true;
+					}
+					else
+					{
+						this.gameScript.trailerParked = false;
+					}
+				}
+				else
+				{
+					this.gameScript.trailerParked = false;
+				}
+			}
+		}
+	}
+}

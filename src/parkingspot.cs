@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Sets the trailer parked flag when at least five trailer sensors lie inside this collider and the
+/// trailer is nearly stopped.
+/// </summary>
+[Serializable]
+public class parkingspot : MonoBehaviour
+{
+	private bool parked;
+	private game gameScript;
+
+	public virtual void Start()
+	{
+		this.gameScript = GameObject.FindGameObjectWithTag("game").GetComponent<game>();
+	}
+
+	public virtual void Update()
+	{
+		var count1 = 0;
+		Bounds bounds = default(Bounds);
+		var speed = 0f;
+		var trailer = GameObject.FindGameObjectWithTag("trailer");
+		if (trailer)
+		{
+			bounds = this.gameObject.collider.bounds;
+			GameObject[] sensors = GameObject.FindGameObjectsWithTag("sensor");
+			var i = 0;
+			GameObject[] sensorList = sensors;
+			var length = sensorList.Length;
+			while (i < length)
+			{
+				if (bounds.Contains(sensorList[i].transform.position))
+				{
+					count1++;
+				}
+				i++;
+			}
+			// All five sensors must be inside, and the speed must be under 0.5 km/h, which is
+			// velocity in metres per second times 3.6.
+			if (count1 >= 5)
+			{
+				speed = trailer.rigidbody.velocity.magnitude * 3.6f;
+				if (speed < 0.5f)
+				{
+					this.gameScript.trailerParked = true;
+				}
+				else
+				{
+					this.gameScript.trailerParked = false;
+				}
+			}
+			else
+			{
+				this.gameScript.trailerParked = false;
+			}
+		}
+	}
+}
