@@ -285,8 +285,8 @@ public class Car : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The GUI matrix is scaled and then restored without drawing anything, so this has no visible
-	/// effect.
+	/// Draws the hook button in the scaled 320x480 space while the game runs on a trailer scene. It
+	/// hooks the trailer, or lets it go when it is connected.
 	/// </summary>
 	public virtual void OnGUI()
 	{
@@ -295,6 +295,21 @@ public class Car : MonoBehaviour
 		this.scale.z = 1;
 		Matrix4x4 matrix = GUI.matrix;
 		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, this.scale);
+		if (this.showhookbutton && !this.gameover)
+		{
+			if (GUI.Button(new Rect(this.originalWidth - 63, this.originalHeight - 240, 62, 57), string.Empty, this.Hookbutton))
+			{
+				Guide guide = GameObject.FindGameObjectWithTag("trailer").GetComponent<Guide>();
+				if (this.gameScript.connected)
+				{
+					guide.DisconnectTrailer();
+				}
+				else
+				{
+					guide.MakeConnection();
+				}
+			}
+		}
 		GUI.matrix = matrix;
 	}
 
