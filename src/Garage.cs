@@ -15,11 +15,6 @@ public class Garage : MonoBehaviour
 	public virtual void Start()
 	{
 		this.gameScript = GameObject.FindGameObjectWithTag("game").GetComponent<game>();
-		// parkCar takes priority, so a garage set for both checks only the car.
-		if (this.parkCar)
-		{
-			this.parkTrailer = false;
-		}
 	}
 
 	public virtual void Update()

@@ -167,6 +167,12 @@ public class JobTests
 		Assert.True(Game.carParked && Game.trailerParked);
 		Play("frames 160");
 		Assert.Equal(0, Application.loadedLevel);
+		Play("load 2");
+		Garage both = Named("trailer zone").gameObject.GetComponent<Garage>();
+		both.parkCar = true;
+		both.Start();
+		Play("move trailer 0 0.6 17.5", "frames 2");
+		Assert.True(Game.trailerParked);
 	}
 
 	[Fact]
