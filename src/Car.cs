@@ -36,9 +36,9 @@ public class Car : MonoBehaviour
 	private bool leftpressed;
 	private bool rightpressed;
 	private bool forwardpressed;
-	private bool backwarkpressed;
-	private int i;
-	private int j;
+	private bool backwardpressed;
+	private int steerDirection;
+	private int driveDirection;
 	public float originalWidth;
 	public float originalHeight;
 	private Vector3 scale;
@@ -93,43 +93,43 @@ public class Car : MonoBehaviour
 		{
 			if (this.rightbtnTexture.HitTest(Input.GetTouch(0).position))
 			{
-				this.i = 1;
+				this.steerDirection = 1;
 				this.rightpressed = true;
-				this.backwarkpressed = (this.forwardpressed = (this.leftpressed = false));
-				this.j = 0;
+				this.backwardpressed = (this.forwardpressed = (this.leftpressed = false));
+				this.driveDirection = 0;
 			}
 			else
 			{
 				if (this.leftbtnTexture.HitTest(Input.GetTouch(0).position))
 				{
-					this.i = -1;
+					this.steerDirection = -1;
 					this.leftpressed = true;
-					this.backwarkpressed = (this.forwardpressed = (this.rightpressed = false));
-					this.j = 0;
+					this.backwardpressed = (this.forwardpressed = (this.rightpressed = false));
+					this.driveDirection = 0;
 				}
 				else
 				{
 					if (this.backwardbtnTexture.HitTest(Input.GetTouch(0).position))
 					{
-						this.j = -1;
-						this.backwarkpressed = true;
+						this.driveDirection = -1;
+						this.backwardpressed = true;
 						this.rightpressed = (this.leftpressed = (this.forwardpressed = false));
-						this.i = 0;
+						this.steerDirection = 0;
 					}
 					else
 					{
 						if (this.forwardbtnTexture.HitTest(Input.GetTouch(0).position))
 						{
-							this.j = 1;
-							this.i = 0;
+							this.driveDirection = 1;
+							this.steerDirection = 0;
 							this.forwardpressed = true;
-							this.rightpressed = (this.leftpressed = (this.backwarkpressed = false));
+							this.rightpressed = (this.leftpressed = (this.backwardpressed = false));
 						}
 						else
 						{
-							this.backwarkpressed = (this.forwardpressed = false);
+							this.backwardpressed = (this.forwardpressed = false);
 							this.rightpressed = (this.leftpressed = false);
-							this.i = (this.j = 0);
+							this.steerDirection = (this.driveDirection = 0);
 						}
 					}
 				}
@@ -143,38 +143,38 @@ public class Car : MonoBehaviour
 			{
 				if (this.rightbtnTexture.HitTest(Input.GetTouch(0).position) || this.rightbtnTexture.HitTest(Input.GetTouch(1).position))
 				{
-					this.i = 1;
+					this.steerDirection = 1;
 					this.rightpressed = true;
 				}
 				else
 				{
 					if (this.leftbtnTexture.HitTest(Input.GetTouch(0).position) || this.leftbtnTexture.HitTest(Input.GetTouch(1).position))
 					{
-						this.i = -1;
+						this.steerDirection = -1;
 						this.leftpressed = true;
 					}
 					else
 					{
 						this.rightpressed = (this.leftpressed = false);
-						this.i = 0;
+						this.steerDirection = 0;
 					}
 				}
 				if (this.backwardbtnTexture.HitTest(Input.GetTouch(0).position) || this.backwardbtnTexture.HitTest(Input.GetTouch(1).position))
 				{
-					this.j = -1;
-					this.backwarkpressed = true;
+					this.driveDirection = -1;
+					this.backwardpressed = true;
 				}
 				else
 				{
 					if (this.forwardbtnTexture.HitTest(Input.GetTouch(0).position) || this.forwardbtnTexture.HitTest(Input.GetTouch(1).position))
 					{
-						this.j = 1;
+						this.driveDirection = 1;
 						this.forwardpressed = true;
 					}
 					else
 					{
-						this.backwarkpressed = (this.forwardpressed = false);
-						this.j = 0;
+						this.backwardpressed = (this.forwardpressed = false);
+						this.driveDirection = 0;
 					}
 				}
 			}
@@ -183,8 +183,8 @@ public class Car : MonoBehaviour
 		// their current angle.
 		if (Input.touchCount == 0)
 		{
-			this.i = (this.j = 0);
-			this.backwarkpressed = (this.forwardpressed = false);
+			this.steerDirection = (this.driveDirection = 0);
+			this.backwardpressed = (this.forwardpressed = false);
 			this.rightpressed = (this.leftpressed = false);
 		}
 		// A cleared level holds full brake on all four wheels and cuts drive, so the vehicle stays
@@ -203,16 +203,16 @@ public class Car : MonoBehaviour
 		else
 		{
 			this.backRight.brakeTorque = (this.backLeft.brakeTorque = (this.frontRight.brakeTorque = (this.frontLeft.brakeTorque = 0)));
-			// Torque is applied only while a drive button is held and no end state is set. j is
-			// -1, 0 or 1, so it also sets the direction.
-			if ((this.forwardpressed || this.backwarkpressed) && !this.crashed && !this.lostObj && !this.outOfTime && !this.clear)
+			// Torque is applied only while a drive button is held and no end state is set.
+			// driveDirection is -1, 0 or 1, so it also sets the direction.
+			if ((this.forwardpressed || this.backwardpressed) && !this.crashed && !this.lostObj && !this.outOfTime && !this.clear)
 			{
 				// Torque is scaled by the frame time, so a larger fixed timestep gives more torque
 				// per step.
-				this.backRight.motorTorque = this.maxTorque * this.j * Time.deltaTime;
-				this.backLeft.motorTorque = this.maxTorque * this.j * Time.deltaTime;
-				this.frontRight.motorTorque = this.maxTorque * this.j * Time.deltaTime;
-				this.frontLeft.motorTorque = this.maxTorque * this.j * Time.deltaTime;
+				this.backRight.motorTorque = this.maxTorque * this.driveDirection * Time.deltaTime;
+				this.backLeft.motorTorque = this.maxTorque * this.driveDirection * Time.deltaTime;
+				this.frontRight.motorTorque = this.maxTorque * this.driveDirection * Time.deltaTime;
+				this.frontLeft.motorTorque = this.maxTorque * this.driveDirection * Time.deltaTime;
 			}
 			else
 			{
@@ -227,7 +227,7 @@ public class Car : MonoBehaviour
 		// half a second.
 		if (this.leftpressed || this.rightpressed)
 		{
-			if (this.i < 0)
+			if (this.steerDirection < 0)
 			{
 				if (this.wheelAngle > -this.maxAngle)
 				{
@@ -238,7 +238,7 @@ public class Car : MonoBehaviour
 					this.wheelAngle = -this.maxAngle;
 				}
 			}
-			if (this.i > 0)
+			if (this.steerDirection > 0)
 			{
 				if (this.wheelAngle < this.maxAngle)
 				{
