@@ -85,8 +85,6 @@ public class Car : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		// This stays true throughout, so the comparison below only tests whether clear is set.
-		var allTrue = true;
 		// With exactly one touch, a press is exclusive: touching one button clears every other
 		// flag and zeroes the other axis.
 		if (Input.touchCount > 0 && Input.touchCount < 2)
@@ -189,7 +187,7 @@ public class Car : MonoBehaviour
 		}
 		// A cleared level holds full brake on all four wheels and cuts drive, so the vehicle stays
 		// inside the zone.
-		if (Input.GetKey(KeyCode.Space) || this.clear == allTrue)
+		if (Input.GetKey(KeyCode.Space) || this.clear)
 		{
 			this.backLeft.brakeTorque = this.brakeTorque;
 			this.backRight.brakeTorque = this.brakeTorque;
@@ -319,8 +317,7 @@ public class Car : MonoBehaviour
 	/// </summary>
 	public virtual void OnCollisionEnter(Collision col)
 	{
-		var str = string.Empty;
-		str = col.gameObject.tag;
+		var str = col.gameObject.tag;
 		if (str == "cone" || str == "baricade" || str == "fence" || str == "pole" || str == "wall" || str == "block" || str == "pipe")
 		{
 			this.Crashed();

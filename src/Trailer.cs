@@ -16,8 +16,7 @@ public class Trailer : MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision col)
 	{
-		var str = string.Empty;
-		str = col.gameObject.tag;
+		var str = col.gameObject.tag;
 		// The trailer also crashes on the tag "garadge", but not on "wall".
 		if (str == "cone" || str == "baricade" || str == "fence" || str == "pole" || str == "garadge" || str == "block" || str == "pipe")
 		{

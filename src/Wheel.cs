@@ -17,8 +17,8 @@ public class Wheel : MonoBehaviour
 
 	public virtual void Update()
 	{
-		RaycastHit hit = default(RaycastHit);
-		Vector3 pos = default(Vector3);
+		RaycastHit hit;
+		Vector3 pos;
 		// Casting down over radius plus suspension travel finds the ground. If nothing is hit, the
 		// wheel hangs at full extension.
 		if (Physics.Raycast(this.wCollider.transform.position, -this.wCollider.transform.up, out hit, this.wCollider.radius + this.wCollider.suspensionDistance))

@@ -84,8 +84,6 @@ public class game : MonoBehaviour
 
 	public virtual void Update()
 	{
-		// This is always true, so the comparisons below only test the flags.
-		var setOnce = true;
 		if (!this.ispaused)
 		{
 			// For example, 125.7 seconds left gives min 2 and sec 5, shown as 02:05.
@@ -95,7 +93,7 @@ public class game : MonoBehaviour
 			{
 				if (this.timeLeft > 0)
 				{
-					this.timeLeft -= 1 * Time.deltaTime;
+					this.timeLeft -= Time.deltaTime;
 				}
 				else
 				{
@@ -108,7 +106,7 @@ public class game : MonoBehaviour
 			{
 				if (this.timer < this.timerDelay)
 				{
-					this.timer += 1 * Time.deltaTime;
+					this.timer += Time.deltaTime;
 				}
 				else
 				{
@@ -132,14 +130,14 @@ public class game : MonoBehaviour
 			// call shows an ad, because of showads.
 			if (this.isTrailer)
 			{
-				if (this.carParked == setOnce && this.trailerParked == setOnce)
+				if (this.carParked && this.trailerParked)
 				{
 					this.NextLevel();
 				}
 			}
 			else
 			{
-				if (this.carParked == setOnce)
+				if (this.carParked)
 				{
 					this.NextLevel();
 				}
@@ -227,10 +225,8 @@ public class game : MonoBehaviour
 	/// </summary>
 	public virtual void LoadNewLevel()
 	{
-		int levels = 0;
-		int current;
-		levels = Application.levelCount;
-		current = Application.loadedLevel;
+		int levels = Application.levelCount;
+		int current = Application.loadedLevel;
 		levels--;
 		if (current < levels)
 		{
@@ -380,7 +376,7 @@ public class game : MonoBehaviour
 	/// </summary>
 	public virtual string FormatTime()
 	{
-		string timeStr = null;
+		string timeStr;
 		if (this.min < 10)
 		{
 			timeStr = "0" + this.min + ":";
