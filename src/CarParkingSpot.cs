@@ -19,30 +19,24 @@ public class CarParkingSpot : MonoBehaviour
 	public virtual void Update()
 	{
 		var count1 = 0;
-		Bounds bounds = default(Bounds);
-		var speed = 0f;
 		var car = GameObject.FindGameObjectWithTag("car");
 		if (car)
 		{
-			bounds = this.gameObject.collider.bounds;
+			Bounds bounds = this.gameObject.collider.bounds;
 			GameObject[] sensors = GameObject.FindGameObjectsWithTag("carsensor");
-			var i = 0;
-			GameObject[] sensorList = sensors;
-			var length = sensorList.Length;
-			while (i < length)
+			foreach (GameObject sensor in sensors)
 			{
-				if (bounds.Contains(sensorList[i].transform.position))
+				if (bounds.Contains(sensor.transform.position))
 				{
 					count1++;
 				}
-				i++;
 			}
 			// Four sensors are required, so the whole body must be inside the zone and not just
 			// part of it.
 			if (count1 >= 4)
 			{
 				// Converts metres per second to km/h. Below 0.5 km/h counts as at rest.
-				speed = car.rigidbody.velocity.magnitude * 3.6f;
+				var speed = car.rigidbody.velocity.magnitude * 3.6f;
 				if (speed < 0.5f)
 				{
 					this.gameScript.carParked = true;

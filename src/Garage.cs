@@ -22,30 +22,24 @@ public class Garage : MonoBehaviour
 		if (this.parkCar)
 		{
 			var counter = 0;
-			Bounds carbounds = default(Bounds);
-			var speed = 0f;
 			var carBase = GameObject.FindGameObjectWithTag("car");
 			if (carBase)
 			{
-				carbounds = this.gameObject.collider.bounds;
+				Bounds carbounds = this.gameObject.collider.bounds;
 				GameObject[] carSensors = GameObject.FindGameObjectsWithTag("carsensor");
-				var i = 0;
-				GameObject[] sensorList = carSensors;
-				var length = sensorList.Length;
-				while (i < length)
+				foreach (GameObject sensor in carSensors)
 				{
-					if (carbounds.Contains(sensorList[i].transform.position))
+					if (carbounds.Contains(sensor.transform.position))
 					{
 						counter++;
 						Debug.Log(counter);
 					}
-					i++;
 				}
 				// At least four car sensors must lie inside the bounds, and the speed must be
 				// under 0.5 km/h, for the car to count as parked.
 				if (counter >= 4)
 				{
-					speed = carBase.rigidbody.velocity.magnitude * 3.6f;
+					var speed = carBase.rigidbody.velocity.magnitude * 3.6f;
 					if (speed < 0.5f)
 					{
 						this.gameScript.carParked = true;
@@ -66,27 +60,21 @@ public class Garage : MonoBehaviour
 		if (this.parkTrailer)
 		{
 			var count1 = 0;
-			Bounds trailerbounds = default(Bounds);
-			var speed = 0f;
 			var trailer = GameObject.FindGameObjectWithTag("trailer");
 			if (trailer)
 			{
-				trailerbounds = this.gameObject.collider.bounds;
+				Bounds trailerbounds = this.gameObject.collider.bounds;
 				GameObject[] sensors = GameObject.FindGameObjectsWithTag("sensor");
-				var i = 0;
-				GameObject[] sensorList = sensors;
-				var length = sensorList.Length;
-				while (i < length)
+				foreach (GameObject sensor in sensors)
 				{
-					if (trailerbounds.Contains(sensorList[i].transform.position))
+					if (trailerbounds.Contains(sensor.transform.position))
 					{
 						count1++;
 					}
-					i++;
 				}
 				if (count1 >= 5)
 				{
-					speed = trailer.rigidbody.velocity.magnitude * 3.6f;
+					var speed = trailer.rigidbody.velocity.magnitude * 3.6f;
 					if (speed < 0.5f)
 					{
 						this.gameScript.trailerParked = true;

@@ -19,29 +19,23 @@ public class parkingspot : MonoBehaviour
 	public virtual void Update()
 	{
 		var count1 = 0;
-		Bounds bounds = default(Bounds);
-		var speed = 0f;
 		var trailer = GameObject.FindGameObjectWithTag("trailer");
 		if (trailer)
 		{
-			bounds = this.gameObject.collider.bounds;
+			Bounds bounds = this.gameObject.collider.bounds;
 			GameObject[] sensors = GameObject.FindGameObjectsWithTag("sensor");
-			var i = 0;
-			GameObject[] sensorList = sensors;
-			var length = sensorList.Length;
-			while (i < length)
+			foreach (GameObject sensor in sensors)
 			{
-				if (bounds.Contains(sensorList[i].transform.position))
+				if (bounds.Contains(sensor.transform.position))
 				{
 					count1++;
 				}
-				i++;
 			}
 			// All five sensors must be inside, and the speed must be under 0.5 km/h, which is
 			// velocity in metres per second times 3.6.
 			if (count1 >= 5)
 			{
-				speed = trailer.rigidbody.velocity.magnitude * 3.6f;
+				var speed = trailer.rigidbody.velocity.magnitude * 3.6f;
 				if (speed < 0.5f)
 				{
 					this.gameScript.trailerParked = true;
